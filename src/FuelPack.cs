@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FuelPack : PickableItem {
+	
+	public override void OnTriggerEnter(Collider other){
+		if (other.tag == "BodyCar" && SingletonManager.Instance.levelController.currentLevelState == LevelController.LevelState.playing ){
+			base.OnTriggerEnter(other);
+			SingletonManager.Instance.carController.CurrentFuel = SingletonManager.Instance.carController.maxFuel;
+		}
+	}
+}
