@@ -158,7 +158,7 @@ public class LevelController : MonoBehaviour {
 		
 		if (!SingletonManager.Instance.OutOfFuel){
 			if (SingletonManager.Instance.GameCenterAuth) {
-				LabCave.Bridge.UnlockAchievement (AppEventHandler.Achievements [0]);
+				AlleTro.Bridge.UnlockAchievement (AppEventHandler.Achievements [0]);
 			}
 			
 			SingletonManager.Instance.OutOfFuel = true;	
@@ -184,7 +184,7 @@ public class LevelController : MonoBehaviour {
 		if (AppEventHandler.isiOSorAndroid) {
 			if (SingletonManager.Instance.GamesPlayed >= AppEventHandler.GamesBetweenAds) {
 				if (!SingletonManager.Instance.checkPointController.IsADSeen) {
-					LabCave.Bridge.showHZInterstitialAd ("score-menu");
+					AlleTro.Bridge.showHZInterstitialAd ("score-menu");
 					AppEventHandler.totalTime = 0f;
 					SingletonManager.Instance.GamesPlayed = 0;
 				}
@@ -207,7 +207,7 @@ public class LevelController : MonoBehaviour {
 		// Unlock CoinsCollector
 		if (!SingletonManager.Instance.CoinsCollector && Coins > 100) {
 			if (SingletonManager.Instance.GameCenterAuth) {
-				LabCave.Bridge.UnlockAchievement (AppEventHandler.Achievements [3]);
+				AlleTro.Bridge.UnlockAchievement (AppEventHandler.Achievements [3]);
 			}
 			
 			SingletonManager.Instance.CoinsCollector = true;
@@ -216,7 +216,7 @@ public class LevelController : MonoBehaviour {
 		// Unlock NutsCollector
 		if (!SingletonManager.Instance.NutsCollector && PremiumCoins == nutsRootChilds) {
 			if (SingletonManager.Instance.GameCenterAuth) {
-				LabCave.Bridge.UnlockAchievement (AppEventHandler.Achievements [4]);
+				AlleTro.Bridge.UnlockAchievement (AppEventHandler.Achievements [4]);
 			}
 			
 			SingletonManager.Instance.NutsCollector = true;
@@ -232,7 +232,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level1MaxTime > PlayingTime || SingletonManager.Instance.Level1MaxTime == 0) {
 					SingletonManager.Instance.Level1MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level1MaxTime)*1000, AppEventHandler.LeaderboardIds[0]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level1MaxTime)*1000, AppEventHandler.LeaderboardIds[0]);
 					}
 				}
 				if (SingletonManager.Instance.Level1GoldStars < GoldStars){
@@ -244,7 +244,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level2MaxTime > PlayingTime || SingletonManager.Instance.Level2MaxTime == 0) {
 					SingletonManager.Instance.Level2MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level2MaxTime)*1000, AppEventHandler.LeaderboardIds[1]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level2MaxTime)*1000, AppEventHandler.LeaderboardIds[1]);
 					}
 				}
 				if (SingletonManager.Instance.Level2GoldStars < GoldStars){
@@ -256,7 +256,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level3MaxTime > PlayingTime || SingletonManager.Instance.Level3MaxTime == 0) {
 					SingletonManager.Instance.Level3MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level3MaxTime)*1000, AppEventHandler.LeaderboardIds[2]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level3MaxTime)*1000, AppEventHandler.LeaderboardIds[2]);
 					}
 				}
 				if (SingletonManager.Instance.Level3GoldStars < GoldStars){
@@ -268,7 +268,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level4MaxTime > PlayingTime || SingletonManager.Instance.Level4MaxTime == 0) {
 					SingletonManager.Instance.Level4MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level4MaxTime)*1000, AppEventHandler.LeaderboardIds[3]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level4MaxTime)*1000, AppEventHandler.LeaderboardIds[3]);
 					}
 				}
 				if (SingletonManager.Instance.Level4GoldStars < GoldStars){
@@ -280,7 +280,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level5MaxTime > PlayingTime || SingletonManager.Instance.Level5MaxTime == 0) {
 					SingletonManager.Instance.Level5MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level5MaxTime)*1000, AppEventHandler.LeaderboardIds[4]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level5MaxTime)*1000, AppEventHandler.LeaderboardIds[4]);
 					}
 				}
 				if (SingletonManager.Instance.Level5GoldStars < GoldStars){
@@ -292,7 +292,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level6MaxTime > PlayingTime || SingletonManager.Instance.Level6MaxTime == 0) {
 					SingletonManager.Instance.Level6MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level6MaxTime)*1000, AppEventHandler.LeaderboardIds[5]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level6MaxTime)*1000, AppEventHandler.LeaderboardIds[5]);
 					}
 				}
 				if (SingletonManager.Instance.Level6GoldStars < GoldStars){
@@ -304,7 +304,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level7MaxTime > PlayingTime || SingletonManager.Instance.Level7MaxTime == 0) {
 					SingletonManager.Instance.Level7MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level7MaxTime)*1000, AppEventHandler.LeaderboardIds[6]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level7MaxTime)*1000, AppEventHandler.LeaderboardIds[6]);
 					}
 				}
 				if (SingletonManager.Instance.Level7GoldStars < GoldStars){
@@ -316,7 +316,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level8MaxTime > PlayingTime || SingletonManager.Instance.Level8MaxTime == 0) {
 					SingletonManager.Instance.Level8MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level8MaxTime)*1000, AppEventHandler.LeaderboardIds[7]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level8MaxTime)*1000, AppEventHandler.LeaderboardIds[7]);
 					}
 				}
 				if (SingletonManager.Instance.Level8GoldStars < GoldStars){
@@ -328,7 +328,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level9MaxTime > PlayingTime || SingletonManager.Instance.Level9MaxTime == 0) {
 					SingletonManager.Instance.Level9MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level9MaxTime)*1000, AppEventHandler.LeaderboardIds[8]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level9MaxTime)*1000, AppEventHandler.LeaderboardIds[8]);
 					}
 				}
 				if (SingletonManager.Instance.Level9GoldStars < GoldStars){
@@ -340,7 +340,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level10MaxTime > PlayingTime || SingletonManager.Instance.Level10MaxTime == 0) {
 					SingletonManager.Instance.Level10MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						LabCave.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level10MaxTime)*1000, AppEventHandler.LeaderboardIds[9]);
+						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level10MaxTime)*1000, AppEventHandler.LeaderboardIds[9]);
 					}
 				}
 				if (SingletonManager.Instance.Level10GoldStars < GoldStars){
@@ -354,7 +354,7 @@ public class LevelController : MonoBehaviour {
 			// Unlock Survivor
 			if (!SingletonManager.Instance.Survivor ){
 				if (SingletonManager.Instance.GameCenterAuth) {
-					LabCave.Bridge.UnlockAchievement (AppEventHandler.Achievements [1]);
+					AlleTro.Bridge.UnlockAchievement (AppEventHandler.Achievements [1]);
 				}
 				
 				SingletonManager.Instance.Survivor = true;
@@ -373,7 +373,7 @@ public class LevelController : MonoBehaviour {
 			    SingletonManager.Instance.Level9GoldStars + 
 			    SingletonManager.Instance.Level10GoldStars >= 6) {
 				if (SingletonManager.Instance.GameCenterAuth) {
-					LabCave.Bridge.UnlockAchievement (AppEventHandler.Achievements [2]);
+					AlleTro.Bridge.UnlockAchievement (AppEventHandler.Achievements [2]);
 				}
 				
 				SingletonManager.Instance.StarsCollector = true;

@@ -6,7 +6,7 @@ public class NitroRampTrigger : MonoBehaviour {
 	public bool reverseRamp;
 
 	void OnTriggerStay(Collider other){
-		if (other.tag == "BodyCar" && SingletonManager.Instance.carController.currentWheelsPlace != CarController.WheelsPlaces.Air) {
+		if (other.tag == "BodyCar" && SingletonManager.Instance.carController.currentWheelsPlace != CarController.wheelsPlace.flying) {
 			SingletonManager.Instance.carController.ApplyNitro (nitroXForce, !reverseRamp);
 		}
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public class SingletonManager
 {
@@ -35,7 +34,7 @@ public class SingletonManager
 	
 	public UpgradeManager upgradeManager;
 	
-	public LabCave.Bridge GABridge;
+	public AlleTro.Bridge GABridge;
 	
 	public AudioManager audioManager;
 	

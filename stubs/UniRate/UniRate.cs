@@ -1,0 +1,18 @@
+// Stand-in for the UniRate plug-in (asks the player to rate the app in the store): there is no network or store here.
+using UnityEngine;
+
+public class UniRate
+{
+	private static readonly UniRate instance = new UniRate();
+
+	public static UniRate Instance
+	{
+		get { return instance; }
+	}
+
+	// The real plug-in opens the store page when the network is up; here the store can't be reached.
+	public void RateIfNetworkAvailable()
+	{
+		Debug.Log("[UniRate] no network here: can't reach the store to rate the app");
+	}
+}
