@@ -191,6 +191,8 @@ public class Host
 			return " [particles" + (ps.isPlaying ? " playing" : "") + (ps.enableEmission ? " emitting" : "") + "]";
 		if (c is Rigidbody body)
 			return " [body at " + body.transform.position + ", velocity " + body.velocity + "]";
+		if (c is Camera)
+			return " [camera at " + c.transform.position + "]";
 		if (c is WheelCollider wheel)
 			return " [wheel " + (wheel.isGrounded ? "grounded" : "in the air") + ", motor " + wheel.motorTorque + ", brake " + wheel.brakeTorque + "]";
 		if (c is MonoBehaviour)

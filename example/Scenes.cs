@@ -145,7 +145,7 @@ public static class Scenes
 		camera.AddComponent<MainMenuCam>().cameraPositions = positions;
 
 		CarsPurchasesManager cars = Obj("CarPurchasesManager").AddComponent<CarsPurchasesManager>();
-		cars.prices = new int[] { 0, 500, 1000, 20 };
+		cars.prices = new int[] { 0, 100, 1000, 20 };
 		cars.coinTypes = new PurchasesManager.CoinType[] { PurchasesManager.CoinType.NORMAL, PurchasesManager.CoinType.NORMAL, PurchasesManager.CoinType.NORMAL, PurchasesManager.CoinType.PREMIUM };
 
 		CoinPurchasesManager shop;
