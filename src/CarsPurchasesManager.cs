@@ -25,10 +25,6 @@ public class CarsPurchasesManager : PurchasesManager
 	/// </summary>
 	public bool TryToPurchase(int car)
 	{
-		if (car < 0 || car > 3) {
-			return false;
-		}
-
 		int price = GetPrice(car);
 
 		if (GetCoinType(car) == CoinType.NORMAL) {

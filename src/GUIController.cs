@@ -75,13 +75,8 @@ public class GUIController : MonoBehaviour
 		premiumCoinsLabel.text = levelController.PremiumCoins.ToString();
 		distanceLabel.text = levelController.CurrenCarDistance.ToString("0") + "/" + levelController.LevelDistance.ToString("0") + " m";
 
-		if (SingletonManager.Instance.carController != null) {
-			fuelLabel.text = SingletonManager.Instance.carController.CurrentFuel.ToString("0") + "/" + SingletonManager.Instance.carController.maxFuel.ToString("0");
-		}
-
-		if (SingletonManager.Instance.healthController != null) {
-			lifeLabel.text = SingletonManager.Instance.healthController.CurrentLifePoints.ToString("0") + "/" + SingletonManager.Instance.healthController.MaxLifePoints.ToString("0");
-		}
+		fuelLabel.text = SingletonManager.Instance.carController.CurrentFuel.ToString("0") + "/" + SingletonManager.Instance.carController.maxFuel.ToString("0");
+		lifeLabel.text = SingletonManager.Instance.healthController.CurrentLifePoints.ToString("0") + "/" + SingletonManager.Instance.healthController.MaxLifePoints.ToString("0");
 	}
 
 	#region Level events

@@ -126,6 +126,7 @@ namespace AlleTro
 
 		public static void loadStore()
 		{
+			Log(paid ? "store connected" : "store not connected: billing unavailable");
 			AnswerBillingConnected(paid);
 		}
 
@@ -154,6 +155,7 @@ namespace AlleTro
 
 		public static void buyProduct(string productId)
 		{
+			Log("buying " + productId);
 			if (!paid)
 				AnswerTransaction("failed", productId, BillingUnavailable, false);
 			else if (!products.Contains(productId))
@@ -169,6 +171,7 @@ namespace AlleTro
 
 		public static void Consume(string productId)
 		{
+			Log("consuming " + productId);
 			if (!paid)
 				AnswerConsumed(false, productId, BillingUnavailable);
 			else if (owned.Remove(productId))
@@ -179,6 +182,7 @@ namespace AlleTro
 
 		public static void restorePurchases()
 		{
+			Log("restoring purchases");
 			AnswerRestore(paid);
 		}
 
@@ -196,6 +200,7 @@ namespace AlleTro
 
 		public static void initGameCenterManager()
 		{
+			Log("sign-in refused: the player is not authenticated");
 			answers.Enqueue(() => { Action<bool> e = OnGameCenterAuth; if (e != null) e(false); });
 		}
 
@@ -234,6 +239,7 @@ namespace AlleTro
 		// A blank rewarded video, watched to its end.
 		public static void showHZIncentivizedAd(string tag)
 		{
+			Log("rewarded video " + tag + ": a blank ad, watched to its end");
 			AnswerIncentivized("show", tag);
 			AnswerIncentivized("incentivized_result_complete", tag);
 			AnswerIncentivized("hide", tag);
@@ -260,11 +266,13 @@ namespace AlleTro
 
 		public static void sendContentRequestPlayhaven(string placement, bool showsOverlayImmediately)
 		{
+			Log("Playhaven content " + placement + ": offline");
 			answers.Enqueue(() => { Action<string, string> e = contentRequestFailedEventPlayhaven; if (e != null) e(placement, "offline"); });
 		}
 
 		public static void getContentBadgeNumberPlayhaven(string placement)
 		{
+			Log("Playhaven badge " + placement + ": offline");
 			answers.Enqueue(() => { Action<string> e = badgeCountRequestFailedEventPlayhaven; if (e != null) e("offline"); });
 		}
 
