@@ -13,7 +13,7 @@ public class Host
   press OBJECT HANDLER               a UI button: sends HANDLER to OBJECT, as NGUI does to a button's target
   hold KEY | release KEY             a key (Escape, LeftArrow, RightArrow) goes down or up
   touch X Y | untouch | tap X Y | swipe X1 Y1 X2 Y2   a finger on the screen
-  contact enter|stay|exit A B        a trigger contact between two objects' colliders
+  contact enter|stay|exit A B        a trigger contact between two objects' colliders (B may have spaces)
   place OBJECT X Y Z | velocity OBJECT X Y Z          the physics engine moves a body
   air | ground                       the truck's wheels leave or touch the ground
   pause | resume | quit              the phone sends the app away, brings it back, closes it
@@ -105,9 +105,10 @@ public class Host
 				Engine.Step();
 				return "swiped from " + a[1] + "," + a[2] + " to " + a[3] + "," + a[4];
 			case "contact":
-				Engine.Contact(char.ToUpper(a[1][0]) + a[1].Substring(1), Find(a[2]), Find(a[3]));
+				string other = string.Join(" ", a.Skip(3));
+				Engine.Contact(char.ToUpper(a[1][0]) + a[1].Substring(1), Find(a[2]), Find(other));
 				Engine.Step();
-				return "contact " + a[1] + " between " + a[2] + " and " + a[3];
+				return "contact " + a[1] + " between " + a[2] + " and " + other;
 			case "place":
 				Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4]));
 				return a[1] + " at " + Find(a[1]).transform.position;
@@ -139,7 +140,7 @@ public class Host
 				Engine.LoadScene(string.Join(" ", a.Skip(1)));
 				return Now();
 			case "show":
-				return Show(a.Length > 1 ? Find(a[1]) : null);
+				return Show(a.Length > 1 ? Find(string.Join(" ", a.Skip(1))) : null);
 			case "progress":
 				return File.Exists(PlayerPrefs.path) ? File.ReadAllText(PlayerPrefs.path).TrimEnd() : "nothing saved yet";
 			default:
@@ -163,6 +164,8 @@ public class Host
 		foreach (GameObject go in Engine.SceneObjects())
 			if (only == null ? go.transform.parent == null : go == only)
 				Tree(go, 0, text);
+		if (only != null)
+			text.Append("\n" + only.name + " at " + only.transform.position + (only.activeInHierarchy ? "" : " (inactive)"));
 		return text.ToString();
 	}
 
