@@ -165,7 +165,7 @@ public class Host
 			if (only == null ? go.transform.parent == null : go == only)
 				Tree(go, 0, text);
 		if (only != null)
-			text.Append("\n" + only.name + " at " + only.transform.position + (only.activeInHierarchy ? "" : " (inactive)"));
+			text.Append("\n" + only.name + " at " + only.transform.position + ", scale " + only.transform.localScale + (only.activeInHierarchy ? "" : " (inactive)"));
 		return text.ToString();
 	}
 
