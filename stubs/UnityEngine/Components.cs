@@ -28,8 +28,7 @@ namespace UnityEngine
 			{
 				case ForceMode.Force: return v / mass * Time.FrameTime;
 				case ForceMode.Acceleration: return v * Time.FrameTime;
-				case ForceMode.Impulse: return v / mass;
-				default: return v;
+				default: return v / mass;
 			}
 		}
 	}
@@ -39,10 +38,7 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-	}
+	public class SphereCollider : Collider { }
 
 	public class BoxCollider : Collider { }
 

@@ -128,7 +128,6 @@ namespace UnityEngine
 			Time.Restart();
 			Input.Restart();
 			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 			AudioListener.volume = 1;
 			AudioListener.pause = false;
 			GUI.color = Color.white;
@@ -159,7 +158,6 @@ namespace UnityEngine
 					DestroyNow(go);
 			Time.timeSinceLevelLoad = 0;
 			Application.loadedLevelName = scene.name;
-			Application.loadedLevel = scene.buildIndex;
 			Debug.Log("Loaded scene " + scene.name);
 			deferDepth++;
 			scene.build();
@@ -620,7 +618,6 @@ namespace UnityEngine
 		// The game is built for Android: fixed, with no setting to change it.
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
 
 		// Both load at the end of the frame.
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, -1); }
