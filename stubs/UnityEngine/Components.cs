@@ -18,18 +18,14 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public float mass = 1f;
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
 
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Change(torque, mode); }
+		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += Change(torque, mode); }
 
+		// An acceleration acts for one physics step; an impulse changes the momentum at once.
 		Vector3 Change(Vector3 v, ForceMode mode)
 		{
-			switch (mode)
-			{
-				case ForceMode.Force: return v / mass * Time.FrameTime;
-				case ForceMode.Acceleration: return v * Time.FrameTime;
-				default: return v / mass;
-			}
+			return mode == ForceMode.Acceleration ? v * Time.FrameTime : v / mass;
 		}
 	}
 

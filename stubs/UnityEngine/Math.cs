@@ -194,7 +194,7 @@ namespace UnityEngine
 	}
 
 	public enum Space { World, Self }
-	public enum ForceMode { Force, Acceleration, Impulse }
+	public enum ForceMode { Acceleration, Impulse }
 	[Flags]
 	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32 }
 	public enum KeyCode { Escape, LeftArrow, RightArrow }
