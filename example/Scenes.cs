@@ -515,7 +515,7 @@ public static class Scenes
 		clouds.speed = 30;
 		clouds.initPoint = Obj("CloudsStart", null, -50, 30, 20).transform;
 		clouds.finishPoint = Obj("CloudsEnd", null, 300, 30, 20).transform;
-		clouds.clouds = new Transform[] { Obj("Cloud1", null, 0, 30, 20).transform, Obj("Cloud2", null, 290, 30, 20).transform };
+		clouds.clouds = new Transform[] { Obj("Cloud1", null, 0, 30, 20).transform, Obj("Cloud2", null, 289.9f, 30, 20).transform };
 
 		GameObject area = Obj("SpecialArea", null, 150, 0, 0);
 		AddCollider<BoxCollider>(area);
