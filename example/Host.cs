@@ -13,6 +13,7 @@ public class Host
   press OBJECT HANDLER               a UI button: sends HANDLER to OBJECT, as NGUI does to a button's target
   hold KEY | release KEY             a key (Escape, LeftArrow, RightArrow) goes down or up
   touch X Y | untouch | tap X Y | swipe X1 Y1 X2 Y2   a finger on the screen
+  click X Y                          the mouse's left button at a screen point
   contact enter|stay|exit A B        a trigger contact between two objects' colliders (B may have spaces)
   place OBJECT X Y Z | velocity OBJECT X Y Z          the physics engine moves a body
   air | ground                       the truck's wheels leave or touch the ground
@@ -104,6 +105,10 @@ public class Host
 				Input.SetTouch(TouchPhase.Ended, F(a[3]), F(a[4]));
 				Engine.Step();
 				return "swiped from " + a[1] + "," + a[2] + " to " + a[3] + "," + a[4];
+			case "click":
+				Input.Click(F(a[1]), F(a[2]));
+				Engine.Step();
+				return "clicked " + a[1] + "," + a[2];
 			case "contact":
 				string other = string.Join(" ", a.Skip(3));
 				Engine.Contact(char.ToUpper(a[1][0]) + a[1].Substring(1), Find(a[2]), Find(other));

@@ -643,6 +643,7 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly List<Touch> touches = new List<Touch>();
+		static bool mouseDown;
 
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount { get { return touches.Count; } }
@@ -651,8 +652,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
-		// A phone has no mouse button; touches move mousePosition, as on a phone.
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 
 		public static void Hold(KeyCode key)
 		{
@@ -665,6 +665,13 @@ namespace UnityEngine
 			up.Add(key);
 		}
 
+		/// <summary>The left mouse button goes down at a screen point, for one frame.</summary>
+		public static void Click(float x, float y)
+		{
+			mouseDown = true;
+			mousePosition = new Vector3(x, y, 0);
+		}
+
 		/// <summary>A finger goes down (Began), moves (Moved) or lifts (Ended) at a screen point.</summary>
 		public static void SetTouch(TouchPhase phase, float x, float y)
 		{
@@ -673,12 +680,14 @@ namespace UnityEngine
 				touches.Add(touch);
 			else
 				touches[0] = touch;
+			// As on a phone, the finger moves the mouse position, but presses no mouse button.
 			mousePosition = new Vector3(x, y, 0);
 		}
 
 		internal static void EndFrame()
 		{
 			up.Clear();
+			mouseDown = false;
 			for (int i = touches.Count - 1; i >= 0; i--)
 				if (touches[i].phase == TouchPhase.Ended || touches[i].phase == TouchPhase.Canceled)
 					touches.RemoveAt(i);
