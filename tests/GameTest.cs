@@ -73,9 +73,4 @@ public abstract class GameTest : IDisposable
 	protected static string Label(string name) { return Get<UILabel>(name).text; }
 
 	protected static bool Active(string name) { return Host.Find(name).activeInHierarchy; }
-
-	protected static object Private(object target, string field)
-	{
-		return target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-	}
 }
