@@ -10,22 +10,13 @@ public class TweenVolume : UITweener
 	public override void PlayForward()
 	{
 		AudioSource source = GetComponent<AudioSource>();
-		if (source != null)
-		{
-			source.enabled = true;
-			source.Play();
-		}
-		else
-		{
-			Debug.LogWarning("TweenVolume on " + name + " has no AudioSource");
-		}
+		source.enabled = true;
+		source.Play();
 		base.PlayForward();
 	}
 
 	protected override void OnUpdate(float factor)
 	{
-		AudioSource source = GetComponent<AudioSource>();
-		if (source != null)
-			source.volume = Mathf.Lerp(from, to, factor);
+		GetComponent<AudioSource>().volume = Mathf.Lerp(from, to, factor);
 	}
 }

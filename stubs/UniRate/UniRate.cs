@@ -3,12 +3,7 @@ using UnityEngine;
 
 public class UniRate
 {
-	private static readonly UniRate instance = new UniRate();
-
-	public static UniRate Instance
-	{
-		get { return instance; }
-	}
+	public static readonly UniRate Instance = new UniRate();
 
 	// The real plug-in opens the store page when the network is up; here the store can't be reached.
 	public void RateIfNetworkAvailable()

@@ -16,16 +16,15 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1f;
 
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); }
 
 		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += Change(torque, mode); }
 
-		// An acceleration acts for one physics step; an impulse changes the momentum at once.
+		// An acceleration acts for one physics step; an impulse changes the momentum of a body of mass 1 at once.
 		Vector3 Change(Vector3 v, ForceMode mode)
 		{
-			return mode == ForceMode.Acceleration ? v * Time.FrameTime : v / mass;
+			return mode == ForceMode.Acceleration ? v * Time.FrameTime : v;
 		}
 	}
 

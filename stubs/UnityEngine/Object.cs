@@ -195,11 +195,7 @@ namespace UnityEngine
 			set { go.name = value; }
 		}
 
-		public string tag
-		{
-			get { return go.tag; }
-			set { go.tag = value; }
-		}
+		public string tag { get { return go.tag; } }
 
 		// Shortcuts of older Unity versions.
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -208,8 +204,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 		public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 	}
 
@@ -257,7 +251,7 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Transform root { get { return parentField == null ? this : parentField.root; } }
+		internal Transform root { get { return parentField == null ? this : parentField.root; } }
 
 		public Transform parent
 		{

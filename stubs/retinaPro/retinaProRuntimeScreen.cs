@@ -2,5 +2,4 @@
 public class retinaProRuntimeScreen
 {
 	public int width;
-	public int height;
 }

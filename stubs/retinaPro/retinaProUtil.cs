@@ -3,18 +3,11 @@ using UnityEngine;
 
 public class retinaProUtil
 {
-	private static readonly retinaProUtil instance = new retinaProUtil();
-
-	public static retinaProUtil sharedInstance
-	{
-		get { return instance; }
-	}
+	public static readonly retinaProUtil sharedInstance = new retinaProUtil();
 
 	// Makes every widget under root pixel perfect, inactive ones included.
 	public void refreshAllWidgetsPixelPerfect(GameObject root)
 	{
-		if (root == null)
-			return;
 		foreach (UIWidget widget in root.GetComponentsInChildren<UIWidget>())
 			widget.MakePixelPerfect();
 	}
