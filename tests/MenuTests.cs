@@ -30,7 +30,7 @@ public class MenuTests : GameTest
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.NotNull(Game.GABridge);
 		Assert.Equal(1, Game.PlayerConnectionAttemps);
-		Assert.Contains("product added: com.alletro.stunttruck.crateofnuts", log.ToString());
+		Assert.Contains("product added: " + AppEventHandler.CrateOfNutsId, log.ToString());
 		Assert.Contains("listening to ON_PRODUCT_CONSUMED", log.ToString());
 		Assert.Contains("analytics session started", log.ToString());
 		Assert.Contains("Playhaven content cross: offline", log.ToString());
@@ -285,7 +285,8 @@ public class MenuTests : GameTest
 
 		Run("press MainMenu RateUs", "press MainMenu SendFeedback", "press MainMenu Restore", "frames 2");
 		Assert.Contains("[UniRate] no network here", log.ToString());
-		Assert.Contains("mail to support@studio.example: Stunt Monster Truck Racing feedback! v1.2.1 (Android)", log.ToString());
+		Assert.Contains("mail to support@studio.example: ", log.ToString());
+		Assert.Contains("feedback! v1.2.1 (Android)", log.ToString());
 		Assert.Contains("message \"Restore Failed\"", log.ToString());
 
 		Run("press MainMenu ShowMoreGames");
@@ -328,7 +329,7 @@ public class MenuTests : GameTest
 		Assert.Equal("0.99 €", Label("CoinsPack1Price"));
 
 		Run("press ShopMenu BuyFirstPackCoins", "frames 2");
-		Assert.Contains("consuming com.alletro.stunttruck.stackofcoins", log.ToString());
+		Assert.Contains("consuming " + AppEventHandler.StackOfCoinsId, log.ToString());
 		Assert.Equal(1000, Game.CoinsEarned);
 		Assert.Equal("1000", Label("CoinsLabel"));
 
