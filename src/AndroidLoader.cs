@@ -8,6 +8,7 @@ public class AndroidLoader : MonoBehaviour
 	private string obbMainPath=null;
 
 	private bool downloadStarted;
+	private bool fetchRequested;
 
 
 	// Use this for initialization
@@ -40,8 +41,9 @@ public class AndroidLoader : MonoBehaviour
 				}
 
 				//Can't find OBB file, try to download it via Google Play
-				if (obbMainPath == null)
+				if (obbMainPath == null && !fetchRequested)
 				{
+					fetchRequested = true;
 					GooglePlayDownloader.FetchOBB();
 					StartCoroutine(LoadOBB());
 				}
@@ -69,6 +71,9 @@ public class AndroidLoader : MonoBehaviour
 
 			if (www.error != null)
 			{
+				Debug.Log(www.error);
+				downloadStarted = false;
+				StartCoroutine(LoadOBB());
 				yield break;
 			}
 

@@ -48,8 +48,8 @@ public class AudioManager : MonoBehaviour
 	}
 	/// <summary>
 	/// The temporary object is parented to the emitter, so the sound follows it. A non-looping
-	/// object is destroyed after clip.length. A looping one stays until the caller destroys the
-	/// returned source.
+	/// object is destroyed after clip.length / pitch, the time the clip plays at that pitch. A
+	/// looping one stays until the caller destroys the returned source.
 	/// </summary>
 	public AudioSource Play(AudioClip clip, Transform emitter, float volume, float pitch, bool loop = false) {
 		//Create an empty game object
@@ -66,7 +66,7 @@ public class AudioManager : MonoBehaviour
 		if (loop) {
 			source.loop = loop;
 		} else {
-			Destroy (go, clip.length);
+			Destroy (go, clip.length / pitch);
 		}
 		source.Play ();
 		return source;
@@ -96,7 +96,7 @@ public class AudioManager : MonoBehaviour
 		if (loop) {
 			source.loop = loop;
 		} else {
-			Destroy (go, clip.length);
+			Destroy (go, clip.length / pitch);
 		}
 		source.Play ();
 		return source;
@@ -177,6 +177,7 @@ public class AudioManager : MonoBehaviour
 			if(instant)
 			{
 				EnableAudioListener();
+				sourceMusic.volume = sourceMusicVolume;
 				sourceMusic.Play();				
 			}
 			else
@@ -192,6 +193,7 @@ public class AudioManager : MonoBehaviour
 			if(instant)
 			{
 				EnableAudioListener();
+				sourceMusic.volume = sourceMusicVolume;
 				sourceMusic.Play();				
 			}
 			else

@@ -143,6 +143,7 @@ public class CarController : MonoBehaviour {
         if (!accelerating)
         {
             startingTime = Time.time;
+            motor = 0;
             accelerating = true;
             reversing = false;
         }
@@ -187,6 +188,7 @@ public class CarController : MonoBehaviour {
         if (!reversing)
         {
             startingTime = Time.time;
+            motor = 0;
             accelerating = false;
             reversing = true;
         }

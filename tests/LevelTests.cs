@@ -72,6 +72,9 @@ public class LevelTests : GameTest
 		Run("release RightArrow", "hold LeftArrow", "frames 30");
 		Assert.Equal(CarController.currentCarState.reverse, Car.carState);
 		Assert.True(Get<WheelCollider>("ColliderBL").motorTorque > 0);
+		// Reversing again after a stop ramps up again from nothing
+		Run("wait 5", "release LeftArrow", "frames 1", "hold LeftArrow", "frames 1");
+		Assert.InRange(Get<WheelCollider>("ColliderBL").motorTorque, 0.001f, Car.maxTorqueDecelerate / 10);
 
 		Run("release LeftArrow", "velocity car 3 0 0", "frames 1");
 		Assert.Equal(CarController.currentCarState.outOfControl, Car.carState);

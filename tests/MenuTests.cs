@@ -139,6 +139,9 @@ public class MenuTests : GameTest
 		Assert.True(audio.AudioMute);
 		Assert.False(audio.sourceMusic.isPlaying);
 		Assert.Equal(0, AudioListener.volume);
+		audio.PlayMusic(true);
+		Assert.Equal(0.8f, audio.sourceMusic.volume);
+		audio.StopMusic(true);
 
 		AudioListener.volume = 1;
 		Run("load SelectLevel", "frames 1");
@@ -411,6 +414,7 @@ public class MenuTests : GameTest
 			Run("load AndroidLoader", "wait 1");
 			Assert.Equal("AndroidLoader", Application.loadedLevelName);
 			Assert.Contains("[GooglePlayDownloader] no Google Play here", log.ToString());
+			Assert.Single((System.Collections.IEnumerable)typeof(Engine).GetField("coroutines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 
 			File.WriteAllText(Path.Combine(folder, "main.1.com.game.obb"), "obb");
 			for (int i = 0; i < 120 && Application.loadedLevelName != "BootScene"; i++)
