@@ -7,7 +7,7 @@ public class Coin : PickableItem {
 	PitchCoinController pitchController; 
 
 	protected override void Start () {
-		pitchController = FindObjectOfType<PitchCoinController> () as PitchCoinController;
+		pitchController = FindObjectOfType<PitchCoinController> ();
 		base.Start ();
 	}
 

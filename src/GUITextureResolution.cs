@@ -78,11 +78,11 @@ public class GUITextureResolution : MonoBehaviour {
 		}
         int number = 0;
          
-		XXX (out number);
+		GetDebugNumber (out number);
 		print (number);
     }
     
-    void XXX(out int number)
+    void GetDebugNumber(out int number)
     {
         number = 10;
     }

@@ -110,7 +110,7 @@ public class LevelController : MonoBehaviour {
 		switch (newState) {
 			case LevelState.countDown:
 				currentLevelState = LevelState.countDown;
-				ScreenFadeInOut findScript = FindObjectOfType<ScreenFadeInOut>() as ScreenFadeInOut;
+				ScreenFadeInOut findScript = FindObjectOfType<ScreenFadeInOut>();
 				if (findScript) {
 					findScript.finishFadeIn += PlayCountDown;
 					Invoke ("InitLevel", countDownPSystem.duration);
@@ -169,7 +169,7 @@ public class LevelController : MonoBehaviour {
 	}
 	
 	void SetCurrentDistance(){
-		currentCarDistance = Mathf.Clamp ((float)Mathf.RoundToInt (goalTransform.position.x - SingletonManager.Instance.carController.transform.position.x), 0f, levelDistance);
+		currentCarDistance = Mathf.Clamp (Mathf.RoundToInt (goalTransform.position.x - SingletonManager.Instance.carController.transform.position.x), 0f, levelDistance);
 		currentCarDistance++; // solo por cuestiones de comop se calcula ya que en el 0 siempre arranca en otro valor
 	}
 
@@ -232,7 +232,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level1MaxTime > PlayingTime || SingletonManager.Instance.Level1MaxTime == 0) {
 					SingletonManager.Instance.Level1MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level1MaxTime)*1000, AppEventHandler.LeaderboardIds[0]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level1MaxTime)*1000, AppEventHandler.LeaderboardIds[0]);
 					}
 				}
 				if (SingletonManager.Instance.Level1GoldStars < GoldStars){
@@ -244,7 +244,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level2MaxTime > PlayingTime || SingletonManager.Instance.Level2MaxTime == 0) {
 					SingletonManager.Instance.Level2MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level2MaxTime)*1000, AppEventHandler.LeaderboardIds[1]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level2MaxTime)*1000, AppEventHandler.LeaderboardIds[1]);
 					}
 				}
 				if (SingletonManager.Instance.Level2GoldStars < GoldStars){
@@ -256,7 +256,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level3MaxTime > PlayingTime || SingletonManager.Instance.Level3MaxTime == 0) {
 					SingletonManager.Instance.Level3MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level3MaxTime)*1000, AppEventHandler.LeaderboardIds[2]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level3MaxTime)*1000, AppEventHandler.LeaderboardIds[2]);
 					}
 				}
 				if (SingletonManager.Instance.Level3GoldStars < GoldStars){
@@ -268,7 +268,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level4MaxTime > PlayingTime || SingletonManager.Instance.Level4MaxTime == 0) {
 					SingletonManager.Instance.Level4MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level4MaxTime)*1000, AppEventHandler.LeaderboardIds[3]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level4MaxTime)*1000, AppEventHandler.LeaderboardIds[3]);
 					}
 				}
 				if (SingletonManager.Instance.Level4GoldStars < GoldStars){
@@ -280,7 +280,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level5MaxTime > PlayingTime || SingletonManager.Instance.Level5MaxTime == 0) {
 					SingletonManager.Instance.Level5MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level5MaxTime)*1000, AppEventHandler.LeaderboardIds[4]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level5MaxTime)*1000, AppEventHandler.LeaderboardIds[4]);
 					}
 				}
 				if (SingletonManager.Instance.Level5GoldStars < GoldStars){
@@ -292,7 +292,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level6MaxTime > PlayingTime || SingletonManager.Instance.Level6MaxTime == 0) {
 					SingletonManager.Instance.Level6MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level6MaxTime)*1000, AppEventHandler.LeaderboardIds[5]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level6MaxTime)*1000, AppEventHandler.LeaderboardIds[5]);
 					}
 				}
 				if (SingletonManager.Instance.Level6GoldStars < GoldStars){
@@ -304,7 +304,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level7MaxTime > PlayingTime || SingletonManager.Instance.Level7MaxTime == 0) {
 					SingletonManager.Instance.Level7MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level7MaxTime)*1000, AppEventHandler.LeaderboardIds[6]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level7MaxTime)*1000, AppEventHandler.LeaderboardIds[6]);
 					}
 				}
 				if (SingletonManager.Instance.Level7GoldStars < GoldStars){
@@ -316,7 +316,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level8MaxTime > PlayingTime || SingletonManager.Instance.Level8MaxTime == 0) {
 					SingletonManager.Instance.Level8MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level8MaxTime)*1000, AppEventHandler.LeaderboardIds[7]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level8MaxTime)*1000, AppEventHandler.LeaderboardIds[7]);
 					}
 				}
 				if (SingletonManager.Instance.Level8GoldStars < GoldStars){
@@ -328,7 +328,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level9MaxTime > PlayingTime || SingletonManager.Instance.Level9MaxTime == 0) {
 					SingletonManager.Instance.Level9MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level9MaxTime)*1000, AppEventHandler.LeaderboardIds[8]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level9MaxTime)*1000, AppEventHandler.LeaderboardIds[8]);
 					}
 				}
 				if (SingletonManager.Instance.Level9GoldStars < GoldStars){
@@ -340,7 +340,7 @@ public class LevelController : MonoBehaviour {
 				if (SingletonManager.Instance.Level10MaxTime > PlayingTime || SingletonManager.Instance.Level10MaxTime == 0) {
 					SingletonManager.Instance.Level10MaxTime = PlayingTime;
 					if (SingletonManager.Instance.GameCenterAuth){
-						AlleTro.Bridge.reportScore((int)Mathf.FloorToInt(SingletonManager.Instance.Level10MaxTime)*1000, AppEventHandler.LeaderboardIds[9]);
+						AlleTro.Bridge.reportScore(Mathf.FloorToInt(SingletonManager.Instance.Level10MaxTime)*1000, AppEventHandler.LeaderboardIds[9]);
 					}
 				}
 				if (SingletonManager.Instance.Level10GoldStars < GoldStars){
@@ -371,7 +371,7 @@ public class LevelController : MonoBehaviour {
 			    SingletonManager.Instance.Level7GoldStars + 
 			    SingletonManager.Instance.Level8GoldStars + 
 			    SingletonManager.Instance.Level9GoldStars + 
-			    SingletonManager.Instance.Level10GoldStars >= 6) {
+			    SingletonManager.Instance.Level10GoldStars >= starsToUnlockAchievement) {
 				if (SingletonManager.Instance.GameCenterAuth) {
 					AlleTro.Bridge.UnlockAchievement (AppEventHandler.Achievements [2]);
 				}

@@ -66,7 +66,6 @@ public class SoundController : MonoBehaviour
 
         isActive = true;
 
-		engineAudioSource = new AudioSource();
         engineAudioSource = SingletonManager.Instance.audioManager.Play(engineClip, transform, engineVolume, true);
 		currentPitch = idlePitch;
 		nextPitch = idlePitch;
