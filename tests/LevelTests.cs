@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 16–25: a level from its start to its end, and the app's sign-in and Playhaven answers.
+/// A level from its start to its end, and the app's sign-in and Playhaven answers.
 /// Level 1 of the example: the truck starts at (0, 1, 0), the check point puts it back at (120, 1, 0).
 /// </summary>
 public class LevelTests : GameTest
@@ -292,7 +292,7 @@ public class LevelTests : GameTest
 		Assert.False(Game.GameCenterAuth);
 	}
 
-	// The rules the jobs rest on
+	// The rules a level rests on
 
 	[Fact]
 	public void ALowerTimeReplacesTheBestButFewerStarsDoNotReplaceMore()

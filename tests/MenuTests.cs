@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test for each job of the start, the menus, the shops and the saved progress (JOBS.md 1–15, 26, 27),
+/// One test for each thing the start, the menus, the shops and the saved progress do,
 /// driven as the example drives them.
 /// </summary>
 public class MenuTests : GameTest
@@ -21,7 +21,6 @@ public class MenuTests : GameTest
 
 	internal static bool Near(Vector3 a, Vector3 b) { return (a - b).magnitude < 0.1f; }
 
-	// Job 1
 	[Fact]
 	public void BootRegistersTheStoreTriesSignInAtMostThreeTimesAndLoadsTheMainMenu()
 	{
@@ -44,7 +43,6 @@ public class MenuTests : GameTest
 		Assert.Equal(3, Count(log.ToString(), "sign-in refused"));
 	}
 
-	// Job 2
 	[Fact]
 	public void PauseSavesSchedulesNotificationsAndOpensThePauseMenuResumeCancelsThemQuitSaves()
 	{
@@ -69,7 +67,6 @@ public class MenuTests : GameTest
 		Assert.Equal(9, PlayerPrefs.GetInt("CoinsEarned"));
 	}
 
-	// Job 3
 	[Fact]
 	public void BackKeyAsksToQuitNoStaysAndYesSchedulesNotificationsAndQuits()
 	{
@@ -100,7 +97,6 @@ public class MenuTests : GameTest
 		return value.PropertyType == typeof(bool) ? false : value.PropertyType == typeof(float) ? 0f : (object)one;
 	}
 
-	// Job 4
 	[Fact]
 	public void FirstRunSavesTheDefaultsAndResetDataWritesThemAgain()
 	{
@@ -121,7 +117,6 @@ public class MenuTests : GameTest
 		Assert.Equal(0, Game.indexSelectedCar);
 	}
 
-	// Job 5
 	[Fact]
 	public void MusicStartsAtBootClipsGoAfterTheirLengthAndMutedMusicSilencesTheNextScene()
 	{
@@ -148,7 +143,6 @@ public class MenuTests : GameTest
 		Assert.Equal(0, AudioListener.volume);
 	}
 
-	// Job 6
 	[Fact]
 	public void FadeInRaisesFinishFadeInAtItsEndAndFadeOutLoadsTheNamedScene()
 	{
@@ -172,7 +166,6 @@ public class MenuTests : GameTest
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-	// Job 7
 	[Fact]
 	public void BrowsingGlidesToEachTruckAndShowsItsEngineNutsLockAndPrice()
 	{
@@ -201,7 +194,6 @@ public class MenuTests : GameTest
 		Assert.True(Get<AudioSource>("Engine2").isPlaying);
 	}
 
-	// Job 8
 	[Fact]
 	public void BuyingALockedTruckTakesItsPriceUnlocksAndSavesIt()
 	{
@@ -219,7 +211,6 @@ public class MenuTests : GameTest
 		Assert.Equal(50, PlayerPrefs.GetInt("CoinsEarned"));
 	}
 
-	// Job 9
 	[Fact]
 	public void PlayGoesStraightToLevelOneTheFirstTimeThenToTheMapWithTheChosenTruck()
 	{
@@ -237,7 +228,6 @@ public class MenuTests : GameTest
 		Assert.Equal(1, Game.indexSelectedCar);
 	}
 
-	// Job 10
 	[Fact]
 	public void SoundSwitchedOffInOptionsStaysOffAfterARestartAndSwitchesBackOn()
 	{
@@ -269,7 +259,6 @@ public class MenuTests : GameTest
 		Assert.Equal(1, AudioListener.volume);
 	}
 
-	// Job 11
 	[Fact]
 	public void MenuExtrasSignInOnYesRateMailRestoreAndMoreGamesHidesTheBadge()
 	{
@@ -299,7 +288,6 @@ public class MenuTests : GameTest
 		Assert.Contains("Playhaven content more_games: offline", log.ToString());
 	}
 
-	// Job 12
 	[Fact]
 	public void EveryScenesShopShowsBuyWhileTheStoreIsNotLoadedAndAFreeVideoAddsCoins()
 	{
@@ -322,7 +310,6 @@ public class MenuTests : GameTest
 		Assert.Equal(400, PlayerPrefs.GetInt("CoinsEarned"));
 	}
 
-	// Job 13
 	[Fact]
 	public void PaidCoinPackIsPurchasedThenConsumedThenGrantedAndSaved()
 	{
@@ -340,7 +327,6 @@ public class MenuTests : GameTest
 		Assert.Equal(1000, PlayerPrefs.GetInt("CoinsEarned"));
 	}
 
-	// Job 14
 	[Fact]
 	public void MapOpensAnUnlockedLevelShakesTheLockOfALockedOneAndGoesBack()
 	{
@@ -360,7 +346,6 @@ public class MenuTests : GameTest
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-	// Job 15
 	[Fact]
 	public void UpgradesAreBoughtWithCoinsShownByArrowsAndPricesAndLeadToTheLevelOrBack()
 	{
@@ -401,7 +386,6 @@ public class MenuTests : GameTest
 		Assert.Equal("Level1", Application.loadedLevelName);
 	}
 
-	// Job 26
 	[Fact]
 	public void AndroidLoaderWaitsForTheExpansionFileThenLoadsBootScene()
 	{
@@ -430,7 +414,6 @@ public class MenuTests : GameTest
 		}
 	}
 
-	// Job 27
 	[Fact]
 	public void BackgroundOnAnIPhone960ScreenIsTheIPhone960TextureAtHalfItsPixels()
 	{

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the menu jobs rest on, at their edges: upgrade prices, the saved progress, the map's locks
+/// The rules the menus rest on, at their edges: upgrade prices, the saved progress, the map's locks
 /// and stars, the music switch and fades, device textures, billing outcomes and truck purchases.
 /// </summary>
 public class RuleTests : GameTest
